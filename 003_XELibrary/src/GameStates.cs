@@ -36,6 +36,43 @@ namespace XELibrary
         GameEnded,
         ConfirmExit,
         GameOptionsMenu,
-        TrialModeOver
+        TrialModeOver,
+
+        // The names below are the same states under the names Game1 and GameLevel use, so
+        // they add no values of their own.
+
+        /// <summary>The title screen.</summary>
+        TitleScreen = StartMenu,
+        /// <summary>A stage is being played; Game1 says Playing, GameLevel says Game.</summary>
+        Playing = InPlay,
+        Game = InPlay,
+        /// <summary>The pause screen.</summary>
+        Pause = Paused,
+        /// <summary>A stage was won; GameLevel sets LevelEnd, Game1 advances from Win.</summary>
+        Win = BetweenLevels,
+        LevelEnd = BetweenLevels,
+        /// <summary>No map is left; GameLevel sets Victory, Game1 shows the credits.</summary>
+        CreditScreen = GameEnded,
+        Victory = GameEnded,
+        /// <summary>The trial is over; GameLevel sets NoMoreLevels, Game1 shows the upsell.</summary>
+        Upsell = TrialModeOver,
+        NoMoreLevels = TrialModeOver
+    }
+
+    /// <summary>
+    /// The current game state, set and read by the game and its components.
+    /// </summary>
+    public static class GameState
+    {
+        private static GameStates state;
+
+        /// <summary>
+        /// Gets or sets the current state.
+        /// </summary>
+        public static GameStates State
+        {
+            get { return state; }
+            set { state = value; }
+        }
     }
 }
