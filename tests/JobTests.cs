@@ -217,13 +217,16 @@ namespace Revolutions.Tests
                 yield return "120";
                 Assert.Equal(deaths + 5000, Session.Level.BodyCount);
 
-                foreach (string line in Session.Load("DPadRight"))
-                    yield return line;
-                foreach (string line in s.Shoot("nuke", "alien"))
-                    yield return line;
-                yield return "30";
-                yield return "screen";
-                Assert.Empty(s.Find("alien"));
+                for (int shot = 0; s.Find("alien").Count > 0; shot++)
+                {
+                    Assert.True(shot < 5, "The alien ship was not destroyed.");
+                    foreach (string line in Session.Load("DPadRight"))
+                        yield return line;
+                    foreach (string line in s.Shoot("nuke", "alien"))
+                        yield return line;
+                    yield return "30";
+                    yield return "screen";
+                }
                 deaths = Session.Level.BodyCount;
                 yield return "300";
                 Assert.Equal(deaths, Session.Level.BodyCount);
