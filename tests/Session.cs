@@ -84,10 +84,15 @@ namespace Revolutions.Tests
         /// <summary>Where the last screen, or the one before, drew a texture.</summary>
         public List<Vector2> Find(string texture, bool previous = false)
         {
-            return Regex.Matches(previous ? previousScreen : screen, @"\\" + texture + @" at (-?[\d.]+),(-?[\d.]+)")
-                .Select(m => new Vector2(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture),
-                                         float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture)))
-                .ToList();
+            return Drawn(previous ? previousScreen : screen).Where(sprite => sprite.Key == texture).Select(sprite => sprite.Value).ToList();
+        }
+
+        /// <summary>Each texture a screen drew, by name, with its position.</summary>
+        private static IEnumerable<KeyValuePair<string, Vector2>> Drawn(string printed)
+        {
+            return Regex.Matches(printed, @"Textures\\(\w+) at (-?[\d.]+),(-?[\d.]+)")
+                .Select(m => new KeyValuePair<string, Vector2>(m.Groups[1].Value, new Vector2(
+                    float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture))));
         }
 
         /// <summary>Joins on pad One (stage 1), leaving the title screen.</summary>
@@ -138,9 +143,9 @@ namespace Revolutions.Tests
         {
             if (Find(texture).Count <= index || Find(texture, true).Count <= index || Find("home").Count == 0)
                 return null;
-            Vector2 now = Find(texture)[index], step = now - Find(texture, true)[index], goal = now;
+            Vector2 now = Find(texture)[index], step = now - Find(texture, true)[index], goal = now, pad = Find("home")[0];
             for (int i = 0; i < 4; i++)
-                goal = now + step * (Vector2.Distance(goal, Find("home")[0]) / 400 * 60);
+                goal = now + step * (Vector2.Distance(goal, pad) / 400 * 60);
             return goal;
         }
 
@@ -172,11 +177,7 @@ namespace Revolutions.Tests
         private int ClearShot(string texture)
         {
             Vector2 pad = Find("home")[0];
-            List<KeyValuePair<string, Vector2>> sprites = Regex.Matches(screen, @"Textures\\(\w+) at (-?[\d.]+),(-?[\d.]+)")
-                .Where(m => !Unseen.Contains(m.Groups[1].Value))
-                .Select(m => new KeyValuePair<string, Vector2>(m.Groups[1].Value, new Vector2(
-                    float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture))))
-                .ToList();
+            List<KeyValuePair<string, Vector2>> sprites = Drawn(screen).Where(sprite => !Unseen.Contains(sprite.Key)).ToList();
             List<Vector2> goals = Find(texture);
             int best = -1;
             for (int i = 0; i < goals.Count; i++)
