@@ -217,6 +217,13 @@ namespace Revolutions.Tests
                 yield return "120";
                 Assert.Equal(deaths + 5000, Session.Level.BodyCount);
 
+                // Fewer than 2500 people left: the ship takes no one.
+                Session.Level.PeopleOnPlanet = 1000;
+                yield return "250";
+                Assert.Equal(1000, Session.Level.PeopleOnPlanet);
+                Assert.Equal(deaths + 5000, Session.Level.BodyCount);
+                Session.Level.PeopleOnPlanet = 20000;
+
                 for (int shot = 0; s.Find("alien").Count > 0; shot++)
                 {
                     Assert.True(shot < 5, "The alien ship was not destroyed.");

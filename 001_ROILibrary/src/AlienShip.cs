@@ -6,7 +6,8 @@ namespace ROILibrary
 {
     /// <summary>
     /// Waits a random delay, flies from a screen corner to its target, then orbits at syphonRange
-    /// and removes 2500 people every DEATH_COUNTER_LIMIT seconds until destroyed.
+    /// and removes 2500 people every DEATH_COUNTER_LIMIT seconds, while the planet holds that many,
+    /// until destroyed.
     /// </summary>
     class AlienShip : Sprite
     {
@@ -108,7 +109,8 @@ namespace ROILibrary
                     // same under bullet time.
                     deathCounter += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-                    if (deathCounter >= DEATH_COUNTER_LIMIT)
+                    if (deathCounter >= DEATH_COUNTER_LIMIT
+                        && GameLevel.getInstance().PeopleOnPlanet >= 2500)
                     {
                         // Reset rather than subtract the limit, so any overshoot past the limit is
                         // dropped.

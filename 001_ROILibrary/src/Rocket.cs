@@ -52,6 +52,9 @@ namespace ROILibrary
                 if (respawnDelay > 0)
                 {
                     respawnDelay += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    // The fade stops if the planet no longer holds a rocketful of people.
+                    if (GameLevel.getInstance().PeopleOnPlanet < CAPACITY)
+                        respawnDelay = 0;
                     if (respawnDelay >= respawnTime)
                     {
                         respawnDelay = 0;
@@ -83,7 +86,7 @@ namespace ROILibrary
                     GamePadDPad dpad = gamePadState.DPad;
                     if (dpad.Left == ButtonState.Pressed)
                         if (prevPadState.DPad.Left == ButtonState.Released)
-                            if (GameLevel.getInstance().PeopleOnPlanet > 0)
+                            if (GameLevel.getInstance().PeopleOnPlanet >= CAPACITY)
                                 Respawn();
                 }
             }
