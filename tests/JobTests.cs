@@ -38,7 +38,7 @@ namespace Revolutions.Tests
                 foreach (string line in Session.Join())
                     yield return line;
                 yield return "screen";
-                Assert.Equal(GameStates.Playing, GameState.State);
+                Assert.Equal(GameStates.InPlay, GameState.State);
                 Assert.Equal(1, Session.Level.LevelIndex);
                 Assert.Contains("\"Score: 0 / 10000\nDeath Toll: 0\nOn Planet: 20000", s.Screen);
                 Assert.Contains("\"Stage 1\"", s.Screen);
@@ -158,7 +158,7 @@ namespace Revolutions.Tests
                 string[] kinds = { "bonus_pu", "bullet_pu", "inflate_pu", "clock_pu", "babyboom_pu" };
                 for (int look = 0; look < 3000 && applied.Count < kinds.Length; look++)
                 {
-                    if (GameState.State != GameStates.Playing)
+                    if (GameState.State != GameStates.InPlay)
                         Session.Level.AdvanceToLevel(5);
                     yield return "screen";
                     string kind = kinds.FirstOrDefault(k => s.Find(k).Count > 0);
@@ -253,7 +253,7 @@ namespace Revolutions.Tests
                 yield return "3600";
                 yield return "screen";
                 Assert.True(Vector2.Distance(s.Find("home")[0], s.Find("sun")[0]) < start);
-                Assert.Equal(GameStates.Playing, GameState.State);
+                Assert.Equal(GameStates.InPlay, GameState.State);
                 yield return "3700";
                 yield return "screen";
                 Assert.Equal(GameStates.GameOver, GameState.State);
@@ -282,13 +282,13 @@ namespace Revolutions.Tests
                     yield return "70";
                 }
                 yield return "screen";
-                Assert.Equal(GameStates.Win, GameState.State);
+                Assert.Equal(GameStates.BetweenLevels, GameState.State);
                 Assert.True(Session.Level.Score >= 10000);
                 Assert.Contains("\"Success\"", s.Screen);
                 Assert.Contains("cue hooray play", s.Output);
                 yield return "A";
                 Assert.Equal(2, Session.Level.LevelIndex);
-                Assert.Equal(GameStates.Playing, GameState.State);
+                Assert.Equal(GameStates.InPlay, GameState.State);
             }
         }
 
@@ -305,13 +305,13 @@ namespace Revolutions.Tests
                 yield return "screen";
                 Assert.Contains("\"Total Score: 0 / 10000\nDeath Toll: 20000 / 20000\"", s.Screen);
                 yield return "X";
-                Assert.Equal(GameStates.Playing, GameState.State);
+                Assert.Equal(GameStates.InPlay, GameState.State);
                 Assert.Equal(1, Session.Level.LevelIndex);
                 yield return "7300";
                 Assert.Equal(GameStates.GameOver, GameState.State);
                 yield return "Back";
                 yield return "screen";
-                Assert.Equal(GameStates.TitleScreen, GameState.State);
+                Assert.Equal(GameStates.StartMenu, GameState.State);
                 Assert.Contains("splashscreen", s.Screen);
             }
         }
@@ -329,11 +329,11 @@ namespace Revolutions.Tests
                     yield return "Start";
                     Assert.EndsWith("cue music pause\n", s.Output);
                     yield return "screen";
-                    Assert.Equal(GameStates.Pause, GameState.State);
+                    Assert.Equal(GameStates.Paused, GameState.State);
                     Assert.Contains("\"Paused\"", s.Screen);
                     yield return "1";
                     yield return resume;
-                    Assert.Equal(GameStates.Playing, GameState.State);
+                    Assert.Equal(GameStates.InPlay, GameState.State);
                     Assert.EndsWith("cue music resume\n", s.Output);
                     yield return "1";
                 }
@@ -345,11 +345,11 @@ namespace Revolutions.Tests
                 yield return "screen";
                 Assert.Contains("controls", s.Screen);
                 yield return "B";
-                Assert.Equal(GameStates.Pause, GameState.State);
+                Assert.Equal(GameStates.Paused, GameState.State);
                 yield return "Back";
                 Assert.EndsWith("cue music stop\n", s.Output);
                 yield return "screen";
-                Assert.Equal(GameStates.TitleScreen, GameState.State);
+                Assert.Equal(GameStates.StartMenu, GameState.State);
                 Assert.Contains("splashscreen", s.Screen);
             }
         }
@@ -399,12 +399,12 @@ namespace Revolutions.Tests
                     yield return "1";
                 }
                 yield return "screen";
-                Assert.Equal(GameStates.Upsell, GameState.State);
+                Assert.Equal(GameStates.TrialModeOver, GameState.State);
                 Assert.Contains("upsell", s.Screen);
                 Guide.SimulateTrialMode = false;
                 yield return "1";
                 yield return "screen";
-                Assert.Equal(GameStates.TitleScreen, GameState.State);
+                Assert.Equal(GameStates.StartMenu, GameState.State);
                 Assert.Contains("splashscreen", s.Screen);
             }
 
@@ -415,7 +415,7 @@ namespace Revolutions.Tests
                 yield return "25190";
                 Assert.Equal(GameStates.GameOver, GameState.State);
                 yield return "20";
-                Assert.Equal(GameStates.Upsell, GameState.State);
+                Assert.Equal(GameStates.TrialModeOver, GameState.State);
                 yield return "X";
                 Assert.EndsWith("marketplace One\n", s.Output);
                 yield return "3590";

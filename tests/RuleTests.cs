@@ -109,14 +109,14 @@ namespace Revolutions.Tests
                 Assert.Equal(new[] { PlayerIndex.One }, PlayerManager.getInstance().Players);
                 yield return "1";
                 yield return "Start";
-                Assert.Equal(GameStates.Pause, GameState.State);
+                Assert.Equal(GameStates.Paused, GameState.State);
                 // The leave is seen first, so the held Start fills the freed place again.
                 yield return "Back Start";
                 Assert.Equal(new[] { PlayerIndex.One }, PlayerManager.getInstance().Players);
-                Assert.Equal(GameStates.Pause, GameState.State);
+                Assert.Equal(GameStates.Paused, GameState.State);
                 yield return "Back";
                 Assert.Empty(PlayerManager.getInstance().Players);
-                Assert.Equal(GameStates.TitleScreen, GameState.State);
+                Assert.Equal(GameStates.StartMenu, GameState.State);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Revolutions.Tests
             IEnumerable<string> Script(Session s)
             {
                 yield return "25201";
-                Assert.Equal(GameStates.Upsell, GameState.State);
+                Assert.Equal(GameStates.TrialModeOver, GameState.State);
                 yield return "X";
                 Assert.EndsWith("marketplace One\n", s.Output);
             }

@@ -170,8 +170,8 @@ namespace ROILibrary
             {
                 // A missing map file means there are no stages left, so the run counts as a
                 // victory and the lists and clock stay as Clear left them. Draw and AdvanceToLevel
-                // both check for Victory so they never touch the null layers.
-                GameState.State = GameStates.Victory;
+                // both check for GameEnded so they never touch the null layers.
+                GameState.State = GameStates.GameEnded;
                 return;
             }
 
@@ -458,7 +458,7 @@ namespace ROILibrary
                     levelIndex++;
                 if (levelIndex > tutorialLevels.Max())
                 {
-                    GameState.State = GameStates.NoMoreLevels;
+                    GameState.State = GameStates.TrialModeOver;
                     return;
                 }
             }
@@ -470,9 +470,9 @@ namespace ROILibrary
             LoadLevel(this.levelIndex);
             // When there is no map, the run ends here before any cue is created. That leaves
             // musicCue as the cue that was stopped above, or null.
-            if (GameState.State == GameStates.Victory)
+            if (GameState.State == GameStates.GameEnded)
                 return;
-            GameState.State = GameStates.Game;
+            GameState.State = GameStates.InPlay;
             musicCue = soundBank.GetCue(musicCueName);    
             musicCue.Play();
         }
@@ -577,7 +577,7 @@ namespace ROILibrary
         public override void Update(GameTime gameTime)
         {
             List<PlayerIndex> players = PlayerManager.getInstance().Players;
-            if (players.Count == 0 || hasEnded || GameState.State != GameStates.Game)
+            if (players.Count == 0 || hasEnded || GameState.State != GameStates.InPlay)
                 return;
 
             #region Time Check
@@ -757,8 +757,8 @@ namespace ROILibrary
         #region Draw
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            // After a Victory no map is loaded, so the layers and sprites are null.
-            if (GameState.State == GameStates.Victory)
+            // Once the game has ended no map is loaded, so the layers and sprites are null.
+            if (GameState.State == GameStates.GameEnded)
                 return;
             #region Background Layers
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
@@ -767,7 +767,7 @@ namespace ROILibrary
             // time. It slows down with bullet time because the elapsed time comes from the stage
             // clock.
             spriteBatch.Draw(floatingLayer, SCREEN_CENTER, null, Color.White, MathHelper.ToRadians(floaterRotationFactor * GetElapsedTime()), SCREEN_CENTER, 2.5f, SpriteEffects.None, 0.1f);
-            if (GameState.State == GameStates.Game)
+            if (GameState.State == GameStates.InPlay)
             {
                 spriteBatch.DrawString(font, GetStatusString(), new Vector2(viewport.TitleSafeArea.Right, viewport.TitleSafeArea.Top) * 0.7f, Color.White, 0, Vector2.Zero, 0.35f, SpriteEffects.None, 0.1f);
                 // The stage title shows during the first 15 seconds of stage time.
@@ -847,7 +847,7 @@ namespace ROILibrary
             if (currentScore >= targetScore)
             {
                 successfulEnd = true;
-                GameState.State = GameStates.LevelEnd;
+                GameState.State = GameStates.BetweenLevels;
                 soundBank.PlayCue("hooray");
             }
             else

@@ -79,7 +79,7 @@ namespace Revolutions
         protected override void Initialize()
         {
             safeArea = GraphicsDevice.Viewport.TitleSafeArea;
-            GameState.State = GameStates.TitleScreen;
+            GameState.State = GameStates.StartMenu;
 
             base.Initialize();
         }
@@ -105,14 +105,14 @@ namespace Revolutions
         protected override void Update( GameTime gameTime )
         {
             // Trial play is capped at 420 seconds (7 minutes) of real time since start, paused
-            // time included. Once past it, the state is forced back to Upsell on every frame for
-            // as long as the game stays in trial mode.
+            // time included. Once past it, the state is forced back to TrialModeOver on every frame
+            // for as long as the game stays in trial mode.
             if ( Guide.IsTrialMode && ( float ) gameTime.TotalRealTime.TotalSeconds > 420 )
             {
-                GameState.State = GameStates.Upsell;
+                GameState.State = GameStates.TrialModeOver;
             }
 
-            if ( GameState.State == GameStates.Upsell )
+            if ( GameState.State == GameStates.TrialModeOver )
             {
                 // While the sales screen is up, the player manager watches for the purchase prompt
                 // being taken.
@@ -122,7 +122,7 @@ namespace Revolutions
                 // players. This branch returns before base.Update, so components skip one frame.
                 if ( !Guide.IsTrialMode )
                 {
-                    GameState.State = GameStates.TitleScreen;
+                    GameState.State = GameStates.StartMenu;
 
                     // Guarded because the upsell can appear before anyone has joined.
                     if ( PlayerManager.getInstance().Players.Count > 0  ) { PlayerManager.getInstance().RemovePlayer( PlayerManager.getInstance().Players[ 0 ] ); }
@@ -150,7 +150,7 @@ namespace Revolutions
                     return;
                 }
             }
-            else if ( GameState.State == GameStates.CreditScreen )
+            else if ( GameState.State == GameStates.GameEnded )
             {
                 //Credit screen lasts 30 seconds
                 if ( endScreenTimer < 30 ) { endScreenTimer += ( float ) gameTime.ElapsedGameTime.TotalSeconds; }
@@ -159,7 +159,7 @@ namespace Revolutions
                     // The timer is reset so the next timed screen starts counting from zero.
                     endScreenTimer = 0;
 
-                    GameState.State = GameStates.TitleScreen;
+                    GameState.State = GameStates.StartMenu;
 
                     // Removing the first player leaves the roster empty on the title screen.
                     PlayerManager.getInstance().RemovePlayer( PlayerManager.getInstance().Players[ 0 ] );
@@ -181,7 +181,7 @@ namespace Revolutions
 
             // The roster is only refreshed on these screens, so players cannot join or drop out
             // mid-level.
-            if ( GameState.State == GameStates.TitleScreen || GameState.State == GameStates.Pause || GameState.State == GameStates.GameOver )
+            if ( GameState.State == GameStates.StartMenu || GameState.State == GameStates.Paused || GameState.State == GameStates.GameOver )
             {
                 PlayerManager.getInstance().CheckForPlayers();
                 players = PlayerManager.getInstance().Players;
@@ -197,7 +197,7 @@ namespace Revolutions
                     showTutorial = false;
                 }
 
-                GameState.State = GameStates.TitleScreen;
+                GameState.State = GameStates.StartMenu;
 
                 // Any connected pad can open or close the controls image on the title screen. Each
                 // check is edge-triggered: pressed now and released last frame, so holding a
@@ -238,14 +238,14 @@ namespace Revolutions
                     soundBank.PlayCue( "success" );
                 }
 
-                // Level 1 is loaded before the state switches to Playing, so the first drawn frame
+                // Level 1 is loaded before the state switches to InPlay, so the first drawn frame
                 // shows the new level.
                 ROILibrary.GameLevel.getInstance().AdvanceToLevel( 1 );
 
-                GameState.State = GameStates.Playing;
+                GameState.State = GameStates.InPlay;
             }
             // Resume or view controls while paused
-            else if ( GameState.State == GameStates.Pause )
+            else if ( GameState.State == GameStates.Paused )
             {
                 // Only the first player in the roster controls pause, resume and menus.
                 if ( ( input.GamePads[ ( int ) players[ 0 ] ].Buttons.Start == ButtonState.Pressed &&
@@ -254,9 +254,9 @@ namespace Revolutions
                     ( input.GamePads[ ( int ) players[ 0 ] ].Buttons.B == ButtonState.Pressed &&
                     input.PrevGamePads[ ( int ) players[ 0 ] ].Buttons.B == ButtonState.Released ) )
                 {
-                    GameState.State = GameStates.Playing;
-                    // The state and the level's own pause flag are changed together so they stay
-                    // in step; Pause at 252 is the matching half.
+                    GameState.State = GameStates.InPlay;
+                    // The state and the level's music are changed together so they stay
+                    // in step; Pause in the InPlay branch below is the matching half.
                     ROILibrary.GameLevel.getInstance().Unpause();
                 }
                 else if ( input.GamePads[ ( int ) players[ 0 ] ].Buttons.Y == ButtonState.Pressed &&
@@ -272,16 +272,16 @@ namespace Revolutions
                 if ( input.GamePads[ ( int ) players[ 0 ] ].Buttons.B == ButtonState.Pressed &&
                     input.PrevGamePads[ ( int ) players[ 0 ] ].Buttons.B == ButtonState.Released )
                 {
-                    GameState.State = GameStates.Pause;
+                    GameState.State = GameStates.Paused;
                 }
             }
             // Pause game
-            else if ( GameState.State == GameStates.Playing )
+            else if ( GameState.State == GameStates.InPlay )
             {
                 if ( input.GamePads[ ( int ) players[ 0 ] ].Buttons.Start == ButtonState.Pressed &&
                     input.PrevGamePads[ ( int ) players[ 0 ] ].Buttons.Start == ButtonState.Released )
                 {
-                    GameState.State = GameStates.Pause;
+                    GameState.State = GameStates.Paused;
                     ROILibrary.GameLevel.getInstance().Pause();
                 }
             }
@@ -298,7 +298,7 @@ namespace Revolutions
             }
 
             //do check for button press here
-            if ( GameState.State == GameStates.Win )
+            if ( GameState.State == GameStates.BetweenLevels )
             {
                 // This is a separate if rather than part of the chain above. So in GameOver the Y
                 // toggle and the X retry below can both fire on the same frame.
@@ -328,7 +328,7 @@ namespace Revolutions
         {
             graphics.GraphicsDevice.Clear( Color.Black );
             // Title screen draws instead of game
-            if ( GameState.State == GameStates.TitleScreen )
+            if ( GameState.State == GameStates.StartMenu )
             {
                 // The title screen shows either the splash or the controls image, never the level
                 // behind it.
@@ -343,7 +343,7 @@ namespace Revolutions
                     spriteBatch.End();
                 }
             }
-            else if ( GameState.State != GameStates.Upsell )
+            else if ( GameState.State != GameStates.TrialModeOver )
             {
                 // Every state except title and upsell draws the level first, so pause, win and
                 // game-over panels are layered over it.
@@ -354,13 +354,13 @@ namespace Revolutions
             switch ( GameState.State )
             {
                 // Draw pause screen
-                case GameStates.Pause:
+                case GameStates.Paused:
                 {
                     DrawPauseScreen( gameTime );
                     break;
                 }
                 // Draw win screen
-                case GameStates.Win:
+                case GameStates.BetweenLevels:
                 {
                     DrawLevelAdvanceScreen( gameTime );
                     break;
@@ -376,12 +376,12 @@ namespace Revolutions
                     DrawTutorial( gameTime );
                     break;
                 }
-                case GameStates.Upsell:
+                case GameStates.TrialModeOver:
                 {
                     DrawUpsell( gameTime );
                     break;
                 }
-                case GameStates.CreditScreen:
+                case GameStates.GameEnded:
                 {
                     DrawCredits( gameTime );
                     break;

@@ -36,27 +36,7 @@ namespace XELibrary
         GameEnded,
         ConfirmExit,
         GameOptionsMenu,
-        TrialModeOver,
-
-        // The names below are the same states under the names Game1 and GameLevel use, so
-        // they add no values of their own.
-
-        /// <summary>The title screen.</summary>
-        TitleScreen = StartMenu,
-        /// <summary>A stage is being played; Game1 says Playing, GameLevel says Game.</summary>
-        Playing = InPlay,
-        Game = InPlay,
-        /// <summary>The pause screen.</summary>
-        Pause = Paused,
-        /// <summary>A stage was won; GameLevel sets LevelEnd, Game1 advances from Win.</summary>
-        Win = BetweenLevels,
-        LevelEnd = BetweenLevels,
-        /// <summary>No map is left; GameLevel sets Victory, Game1 shows the credits.</summary>
-        CreditScreen = GameEnded,
-        Victory = GameEnded,
-        /// <summary>The trial is over; GameLevel sets NoMoreLevels, Game1 shows the upsell.</summary>
-        Upsell = TrialModeOver,
-        NoMoreLevels = TrialModeOver
+        TrialModeOver
     }
 
     /// <summary>
