@@ -59,12 +59,9 @@ namespace ROILibrary
             {
                 if (launchPad.IsAvailable)
                 {
-                    GamePadState gamePadState = GamePadState;
-                    GamePadState prevPadState = this.prevPadState;
-                    GamePadDPad dpad = gamePadState.DPad;
                     // D-pad right, on a fresh press, requests a nuke respawn while the pad is
                     // free.
-                    if (dpad.Right == ButtonState.Pressed)
+                    if (gamePadState.DPad.Right == ButtonState.Pressed)
                         if (prevPadState.DPad.Right == ButtonState.Released)
                             Respawn();
                 }

@@ -69,8 +69,7 @@ namespace ROILibrary
         {
             if (active)
             {
-                GamePadButtons buttons = gamePadState.Buttons;
-                if (buttons.A == ButtonState.Pressed)
+                if (gamePadState.Buttons.A == ButtonState.Pressed)
                 {
                     // Launching needs A to go from released to pressed, so holding the button
                     // fires only once.
@@ -98,8 +97,8 @@ namespace ROILibrary
                 position += (vector * (flightSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds));
 
                 // Leaving the viewport ends the flight and frees the pad for another respawn.
-                if (position.X < 0 || position.X > (float)viewport.Width
-                    || position.Y < 0 || position.Y > (float)viewport.Height)
+                if (position.X < 0 || position.X > viewport.Width
+                    || position.Y < 0 || position.Y > viewport.Height)
                 {
                     active = false;
                     launchPad.IsAvailable = true;
@@ -108,9 +107,7 @@ namespace ROILibrary
             else
                 if (active || respawnDelay > 0)
                 {
-                    float rotate = 0;
-                        rotate = gamePadState.ThumbSticks.Left.X;
-                    UpdateAngle(rotate, (float)gameTime.ElapsedGameTime.TotalSeconds);
+                    UpdateAngle(gamePadState.ThumbSticks.Left.X, (float)gameTime.ElapsedGameTime.TotalSeconds);
                 }
         }
 

@@ -81,10 +81,7 @@ namespace ROILibrary
             {
                 if (launchPad.IsAvailable)
                 {
-                    GamePadState gamePadState = GamePadState;
-                    GamePadState prevPadState = this.prevPadState;
-                    GamePadDPad dpad = gamePadState.DPad;
-                    if (dpad.Left == ButtonState.Pressed)
+                    if (gamePadState.DPad.Left == ButtonState.Pressed)
                         if (prevPadState.DPad.Left == ButtonState.Released)
                             if (GameLevel.getInstance().PeopleOnPlanet >= CAPACITY)
                                 Respawn();

@@ -46,7 +46,7 @@ namespace XELibrary
         {
             // The parameterless overload asks for one player, but it only applies if no instance
             // exists yet; otherwise the existing instance is returned unchanged.
-            return getInstance((short)1);
+            return getInstance(1);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace XELibrary
         /// <summary>
         /// Constructor for PlayerManager.
         /// </summary>
-        private PlayerManager() : this((short)1)
+        private PlayerManager() : this(1)
         {
         }
 
