@@ -18,7 +18,8 @@ namespace ROILibrary
             //The power up expolosion
             animationKeys = new System.Collections.Generic.Dictionary<string, string>();
             // The key takes powerInstances as a suffix so each instance registers its own
-            // animation name with the camera; two instances with the same count would share a key.
+            // animation name with the animation manager; two instances with the same count would
+            // share a key.
             animationKeys.Add("DESTRUCTION", "rescue" + powerInstances);
             // A 4 by 4 grid of cels played at 8 frames per second without looping.
             GameLevel.getInstance().cam.AddAnimation(animationKeys["DESTRUCTION"], "bonus", new CelCount(4, 4), 8, false);

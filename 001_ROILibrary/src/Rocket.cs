@@ -48,7 +48,7 @@ namespace ROILibrary
             {
                 // Remembers whether the rocket was active before base.Update, so leaving the
                 // viewport can be told apart from a scoring hit.
-                bool hit = active;
+                bool wasActive = active;
                 if (respawnDelay > 0)
                 {
                     respawnDelay += (float)gameTime.ElapsedGameTime.TotalSeconds;
@@ -71,7 +71,7 @@ namespace ROILibrary
                 // CheckForScore and CheckForPenalty deactivate the rocket outside this method, so
                 // only deactivation inside base.Update, by leaving the viewport, counts as lost
                 // people.
-                if (!active && hit)
+                if (!active && wasActive)
                 {
                     GameLevel.getInstance().BodyCount += CAPACITY;
                     GameLevel.getInstance().SoundBank.PlayCue("boo");

@@ -41,7 +41,7 @@ namespace Revolutions
 
         Vector2 screenCenter;
 
-        bool combinedScore;
+        bool showCombinedScore;
 
         bool showTutorial;
 
@@ -220,7 +220,7 @@ namespace Revolutions
                 // A change in player count starts a fresh run from level 1. This happens both when
                 // the first player joins and when the roster changes on pause or game over.
                 ROILibrary.GameLevel.ClearCombinedScores();
-                combinedScore = false;
+                showCombinedScore = false;
 
                 // The hidden mode is decided only from the first player's pad, at the frame the
                 // join is seen, so both shoulders must already be held then. PlayerIndex is cast
@@ -293,7 +293,7 @@ namespace Revolutions
                 {
                     // This only flips which score line DrawGameOver shows; the scores themselves
                     // are untouched.
-                    combinedScore = !combinedScore;
+                    showCombinedScore = !showCombinedScore;
                 }
             }
 
@@ -521,7 +521,7 @@ namespace Revolutions
                 spriteFont.MeasureString( "Game Over" ) / 2, 0.85f, SpriteEffects.None, 1f );
 
             // The flag toggled in Update picks between combined and per-level score text.
-            if ( combinedScore )
+            if ( showCombinedScore )
             {
                 spriteBatch.DrawString( spriteFont, ROILibrary.GameLevel.CombinedScoreString(), new Vector2( screenCenter.X, 345 ), Color.White, 0,
                 spriteFont.MeasureString( ROILibrary.GameLevel.CombinedScoreString() ) / 2, 0.4f, SpriteEffects.None, 1f );
