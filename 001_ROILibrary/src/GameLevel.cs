@@ -214,13 +214,13 @@ namespace ROILibrary
                             // planet. Example: target 10000 gives 4 rescues, 4 + (int)1.6 = 5, so
                             // 12500 if more than 12500 people are on the planet, else the planet's
                             // population.
-                            int topTargetMultiplier = targetScore / 2500;
+                            int topTargetMultiplier = targetScore / Rocket.CAPACITY;
                             if ((topTargetMultiplier
-                                + (int)(topTargetMultiplier * 0.4f)) * 2500
+                                + (int)(topTargetMultiplier * 0.4f)) * Rocket.CAPACITY
                                 < peopleOnPlanet)
                                 targetScore = (topTargetMultiplier
                                     + (int)(topTargetMultiplier * 0.4f))
-                                    * 2500;
+                                    * Rocket.CAPACITY;
                             else
                                 targetScore = peopleOnPlanet;
                         }
@@ -671,7 +671,7 @@ namespace ROILibrary
                     if (ship.CheckForScore(target))
                     {
                         // 2500 points per score!
-                        currentScore += 2500;
+                        currentScore += Rocket.CAPACITY;
                         soundBank.PlayCue("success");
                     }
                 }
@@ -699,7 +699,7 @@ namespace ROILibrary
                 if (ship.CheckForPenalty(star))
                 {
                     // 2500 bodies per death!
-                    bodyCount += 2500;
+                    bodyCount += Rocket.CAPACITY;
                 }
                 else
                 {
@@ -710,7 +710,7 @@ namespace ROILibrary
                             // 2500 bodies per death!
                             if (ship.CheckForPenalty(obstacle))
                             {
-                                bodyCount += 2500;
+                                bodyCount += Rocket.CAPACITY;
                                 // Only one death is counted per frame, even if the rocket touches
                                 // several obstacles at once.
                                 break;
@@ -746,7 +746,7 @@ namespace ROILibrary
                 // 2500 people count as dead and the stage ends.
                 if (ship.IsActive && !ship.IsLaunched)
                 {
-                    bodyCount += 2500;
+                    bodyCount += Rocket.CAPACITY;
                     ship.IsActive = false;
                     hasEnded = true;
                 }
@@ -823,7 +823,7 @@ namespace ROILibrary
             // A rocket sitting ready on the pad still counts its 2500 people as being on the
             // planet.
             if (ship.IsActive && !ship.IsLaunched && ship.RespawnDelay == 0 && evacPlanet.IsActive)
-                modifiedPeopleOnPlanet += 2500;
+                modifiedPeopleOnPlanet += Rocket.CAPACITY;
             return "Score: " + currentScore
                     + " / " + targetScore 
                     + "\nDeath Toll: " + bodyCount 
